@@ -6,7 +6,7 @@ using Microsoft.VisualBasic.CompilerServices;
 namespace exceladdinshotcut {
     internal static class exceladdinshotcut {
         [STAThread]
-        public static void main() {
+        public static void Main() {
             // Missing or empty TemplatePath falls back to the default template in the folder named
             // by Path; a null Path simply concatenates as empty.
             string templatepath = GetRegistValue("TemplatePath");
