@@ -46,7 +46,10 @@ namespace exceladdinshotcut {
             rk = rk2;
             rk2 = rk2.OpenSubKey("ExcelPlanAddin", true);
             if (rk2 == null) rk2 = rk.CreateSubKey("ExcelPlanAddin");
-            return Conversions.ToString(rk2.GetValue(refname));
+            string value = Conversions.ToString(rk2.GetValue(refname));
+            rk2.Close();
+            rk.Close();
+            return value;
         }
     }
 }
