@@ -17,8 +17,7 @@ namespace exceladdinshotcut {
             if (t0 == null) {
                 templatepath = path + @"ExcelPlanTemp.xlt";
             } else {
-                bool eq = (t0 == "");
-                if (eq) {
+                if (t0 == "") {
                     templatepath = path + @"ExcelPlanTemp.xlt";
                 }
             }
